@@ -1,0 +1,108 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class MainMenu : MonoBehaviour
+{
+	public Sprite volumeMute;
+	public Sprite volumeActive;
+
+	// Make sure we don't leave any lingering scene objects
+	void Awake()
+	{
+		if(GraphicsSystemControl.control != null)
+			Destroy(GraphicsSystemControl.control.gameObject);
+		if(BackgroundControl.control != null)
+			Destroy(BackgroundControl.control.gameObject);
+		if(PuzzleManager.control != null)
+			Destroy(PuzzleManager.control.gameObject);
+	}
+
+	// Load audio
+	void Start()
+	{
+		PlayerData.control.Load();
+
+		if(!PlayerData.control.achievementData.AnyUnseen())
+			GameObject.Find("Task_NotificationIcon").SetActive(false);
+		if(!PlayerData.control.OpenBonusPuzzles())
+			GameObject.Find("AlphaPuzzle_ NotificationIcon").SetActive(false);
+
+		UpdateAudioIcon(PlayerData.control.volumeMute);
+	}
+
+	void UpdateAudioIcon(bool muted)
+	{
+		if(muted)
+			GameObject.Find("AudioIcon").GetComponent<Image>().overrideSprite = volumeMute;
+		else
+			GameObject.Find("AudioIcon").GetComponent<Image>().overrideSprite = volumeActive;
+	}
+
+	public void LevelSelect()
+	{
+		GameManager.control.LoadScene(8);
+	}
+
+	public void ToggleAudio()
+	{
+		PlayerData.control.UpdateAudioSetting(!PlayerData.control.volumeMute);
+		UpdateAudioIcon(PlayerData.control.volumeMute);
+	}
+
+	public void MenuButtion()
+	{
+		GameManager.control.LoadScene(12);
+	}
+
+	// Back one scene, scene specific
+	public void Back()
+	{
+		GameManager.control.BackButton();
+	}
+
+	// Achievement UI menu
+	public void AchievementMenu()
+	{
+		GameManager.control.LoadScene(9);
+	}
+
+	public void SolutionHelp()
+	{
+		string puzzleName = Puzzles.PuzzleName(GameManager.control.currentPuzzle);
+		AnalyticsControl.control.PuzzleSolution(puzzleName);
+		Application.OpenURL(GameManager.control.helpURL);
+	}
+
+	public void RateUs()
+	{
+		string rateURL = string.Empty;
+		#if UNITY_ANDROID
+		rateURL = GameManager.control.androidURL;
+		if(GameManager.control.amazonBuild)
+			rateURL = GameManager.control.amazonURL;
+		#endif
+		Application.OpenURL(rateURL);
+	}
+
+	public void Twitter()
+	{
+		Application.OpenURL(GameManager.control.twitterURL);
+	}
+
+	public void SecretLevels()
+	{
+		GameManager.control.LoadScene(10);
+	}
+
+	public void LevelUnlock()
+	{
+		GameManager.control.levelUnlock = !GameManager.control.levelUnlock;
+	}
+
+	public void ClearData()
+	{
+		PlayerPrefs.DeleteAll();
+	}
+		
+
+}
