@@ -8,6 +8,14 @@ public class GameManager : MonoBehaviour {
 	//Order the Scene Navigation
 	//Doubles as Actual Scene Count
 	public enum SceneNav { LAUNCH_MENU, CHAPTER_1, CHAPTER_2, CHAPTER_3, CHAPTER_4, CHAPTER_5, CHAPTER_6, CHAPTER_S, LEVEL_SELECT, ACHIEVEMENT_MENU, SECRET_MENU, CREDITS_MENU, MAIN_MENU }	//Using scene count doubles as addressing
+	//Interface lock: everything, nothing, or the one focus a chapter dialog names
+	public enum Locking { ALL = -2, ANONE = -1, NODE = 0, NEXT = 1, RESET = 2, DIALOG = 3 }
+	//Cases of UIManager.SetDialogState
+	public enum DialogState { CLOSE = 1, OPEN = 2, HOLD = 3 }
+	//States of SetGameState
+	public enum PuzzleState { PLAY = 1, RESULT = 2 }
+	//Indices of DialogManager's reaction list
+	public enum DialogReaction { LOCKED = 2, FAIL = 4 }
 
 	//Control
 	public static GameManager control;	//For code readability, use GameManager.control.
@@ -363,7 +371,7 @@ public class GameManager : MonoBehaviour {
 		}
 
 		//Speech Bubble Interface Lockout - check if puzzle is at start or complete
-		UiButtonFunctions uiB = GraphicsSystemControl.control.uiManager.uiButtonFunctions;
+		UIButtonFunctions uiB = GraphicsSystemControl.control.uiManager.uiButtonFunctions;
 		uiB.LockInterface(tutorialGroupIndex);
 
 		//Game Backend Sounds and Animations - displaying puzzle, setting background, hacking sequence

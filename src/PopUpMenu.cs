@@ -43,8 +43,8 @@ public class PopUpMenu : MonoBehaviour
 	public void SkipPuzzle()
 	{
 		string puzzleName = Puzzles.PuzzleName(GameManager.control.currentPuzzle);
-		bool completed = PlayerData.control.pData[GameManager.control.currentPuzzle].puzzleWins >0;
-		bool alreadySkipped = PlayerData.control.pData[GameManager.control.currentPuzzle].skipped;
+		bool completed = PlayerData.control.pData[GameManager.control.currentPuzzle - 1].puzzleWins >0;
+		bool alreadySkipped = PlayerData.control.pData[GameManager.control.currentPuzzle - 1].skipped;
 		// Analytics records only the first skip of an unfinished puzzle.
 		if(!completed && !alreadySkipped)
 			AnalyticsControl.control.PuzzleSkip(puzzleName);

@@ -159,10 +159,10 @@ public class PuzzleData : MonoBehaviour {
         // check if setup complete
         if (edges.Count == numEdges) { // all edges added
 
-            NodeReset();
-
-            // tell the Game Manager the setup is complete
+            // tell the Game Manager the setup is complete, before a quantum node's reset toggles it
             GameManager.control.GraphSetupComplete();
+
+            NodeReset();
         }
     }
 

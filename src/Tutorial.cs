@@ -77,7 +77,7 @@ public class IndicatorEvent {
             GameManager.control.puzzleFail) { //no sense in indicating wins on lose
 
             //Show correct text (game end)
-            GraphicsSystemControl.control.dialogManager.ReactionPost(DialogManager.Reactions.NEXT_PUZZLE);
+            GraphicsSystemControl.control.dialogManager.ReactionPost((int)GameManager.DialogReaction.FAIL);
             return string.Empty; //don't allow arrow animation
 
         }
@@ -108,7 +108,7 @@ public class EventDetails {
     /// </summary>
     public bool winState; // if the display should always happen, or if it should only happen before the game is won (true for games over)
 
-    public EventDetails(string tN, string tT, string bT, bool win) {
+    public EventDetails(string tN, string tT, string bT, bool win = false) {
         targetNode = tN;
         upperText = tT;
         lowerText = bT;

@@ -157,10 +157,10 @@ public class UIButtonFunctions : MonoBehaviour {
         // than the main menu.
         if (GameManager.control.currentPuzzle > 216)
         {
-            GameManager.control.LoadScene((int)GameManager.Scenes.SECRETMENU);
+            GameManager.control.LoadScene((int)GameManager.SceneNav.SECRET_MENU);
         } else
         {
-            GameManager.control.LoadScene((int)GameManager.Scenes.MENU);
+            GameManager.control.LoadScene((int)GameManager.SceneNav.MAIN_MENU);
         }
     }
 
