@@ -328,7 +328,11 @@ namespace UnityEngine
 		/// <summary>Forgets every object and all engine state, as a new start of the program.</summary>
 		public static void Reset(int seed)
 		{
-			foreach (GameObject go in objects) go.destroyed = true;
+			foreach (GameObject go in objects)
+			{
+				go.destroyed = true;
+				foreach (Component c in go.components) c.destroyed = true;
+			}
 			objects.Clear();
 			pendingDestroy.Clear();
 			coroutines.Clear();
