@@ -82,7 +82,7 @@ public class JobTests
 		using Play p = At(6);
 		p.Solve(6);
 		p.Do("press NextButton", "frames 40");
-		Assert.Equal("SectionSummary", GraphicsSystemControl.control.uiManager.hudAnimator.currentState);
+		Assert.Equal("Section 1 Complete", Text("SectionTitle"));
 		Assert.Equal("Network 1.1.6", Text("Text_Puzzle"));
 		p.Do("press NextButton", "frames 40");
 		Assert.Equal("Network 1.2.1", Text("Text_Puzzle"));

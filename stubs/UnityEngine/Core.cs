@@ -27,7 +27,7 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj)
 		{
-			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
+			GameObject go = obj as GameObject;
 			if (!ReferenceEquals(go, null) && !go.destroyed && !Engine.pendingDestroy.Contains(go)) Engine.pendingDestroy.Add(go);
 		}
 

@@ -101,11 +101,8 @@ namespace UnityEngine
 		}
 
 		internal static void Reload() { values = null; }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void SetInt(string key, int value) { Values[key] = value.ToString(); }
 		public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue; }
-		public static void SetFloat(string key, float value) { Values[key] = value.ToString("R", System.Globalization.CultureInfo.InvariantCulture); }
-		public static float GetFloat(string key, float defaultValue = 0) { return Values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue; }
 		public static void SetString(string key, string value) { Values[key] = value; }
 		public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
 		public static void DeleteAll() { Values.Clear(); }
@@ -313,14 +310,10 @@ namespace UnityEngine
 		int framesInState;
 		HashSet<string> triggers = new HashSet<string>();
 		Dictionary<string, bool> bools = new Dictionary<string, bool>();
-		Dictionary<string, float> floats = new Dictionary<string, float>();
 
-		/// <summary>The state now playing, for the host's display.</summary>
-		public string currentState { get { return state; } }
 
 		public bool GetBool(string name) { return bools.TryGetValue(name, out bool b) && b; }
 		public void SetBool(string name, bool value) { bools[name] = value; }
-		public void SetFloat(string name, float value) { floats[name] = value; }
 
 		// A trigger is used up by its transition: set again while its state plays, it is dropped.
 		public void SetTrigger(string name)
@@ -334,7 +327,6 @@ namespace UnityEngine
 		{
 			triggers = new HashSet<string>();
 			bools = new Dictionary<string, bool>();
-			floats = new Dictionary<string, float>();
 			state = null;
 		}
 
@@ -400,16 +392,14 @@ namespace UnityEngine
 	{
 		public Color startColor;
 		public float startDelay;
-		public bool isPlaying;
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
 	}
 
 	public class AudioSource : Behaviour
 	{
 		public float pitch = 1;
-		public bool isPlaying;
-		public void Play() { isPlaying = true; }
+		public void Play() { }
 	}
 
 	public static class AudioListener

@@ -36,15 +36,12 @@ namespace UnityEngine.UI
 		public string text = "";
 		public FontStyle fontStyle;
 		public TextAnchor alignment;
-		public int fontSize = 30;
-
 		/// <summary>One line height for each line of the text.</summary>
-		public float preferredHeight { get { return (text.Split('\n').Length) * fontSize * 1.2f; } }
+		public float preferredHeight { get { return text.Split('\n').Length * 36f; } }
 	}
 
 	public class Image : Graphic
 	{
-		public Sprite sprite;
 		public Sprite overrideSprite;
 	}
 
