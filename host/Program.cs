@@ -25,7 +25,14 @@ public static class Host
 		while (!Application.quitRequested && (line = input.ReadLine()) != null)
 		{
 			Console.WriteLine("> " + line);
-			if (!Execute(line)) break;
+			try
+			{
+				if (!Execute(line)) break;
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine(e.GetBaseException().Message);
+			}
 		}
 		PlayerPrefs.Save();
 	}
