@@ -386,8 +386,9 @@ public static class Scenes
 	// 10: the bonus menu, a card for each bonus puzzle, tapped through the camera.
 	static void Bonus()
 	{
-		Obj("MainCamera", null, typeof(Camera)).tag = "MainCamera";
-		GameObject.Find("MainCamera").transform.localPosition = new Vector3(0, 0, -10);
+		GameObject camera = Obj("MainCamera", null, typeof(Camera));
+		camera.tag = "MainCamera";
+		camera.transform.localPosition = new Vector3(0, 0, -10);
 		GameObject canvas = UI("MenuCanvas", null, typeof(SecretMenu));
 		canvas.transform.localScale = new Vector3(0.01f, 0.01f, 0.01f);
 		SecretMenu menu = canvas.GetComponent<SecretMenu>();
