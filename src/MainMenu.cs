@@ -68,7 +68,12 @@ public class MainMenu : MonoBehaviour
 
 	public void SolutionHelp()
 	{
-		string puzzleName = Puzzles.PuzzleName(GameManager.control.currentPuzzle);
+		// Outside the core puzzles, the puzzle that BackButton returns to
+		int lPuzzle = GameManager.control.currentPuzzle;
+		if (lPuzzle < 1 || lPuzzle > 216){
+			lPuzzle = (int)Mathf.Min(PlayerData.control.currentCompleted + 1, 216);
+		}
+		string puzzleName = Puzzles.PuzzleName(lPuzzle);
 		AnalyticsControl.control.PuzzleSolution(puzzleName);
 		Application.OpenURL(GameManager.control.helpURL);
 	}

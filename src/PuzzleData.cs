@@ -278,6 +278,11 @@ public class PuzzleData : MonoBehaviour {
     }
 
     public void Reset() {
+        // Edges start uncovered, as on the first load, so a quantum node's toggle in the node
+        // reset cannot find the board complete.
+        for (int i = 0; i < edges.Count; i++) {
+            edges[i].covered = false;
+        }
         NodeReset();
 
 

@@ -115,7 +115,8 @@ public class Solver : MonoBehaviour {
                 if (!deadEnd) {
                     // Every node in bucket 0 means no edge is left uncovered.
                     if (degrees[0].Count == nodes.Count) {
-                        bestSolution = n.GetList();
+                        bestSolution = (prevTwinNodes.Count > 0 ?
+                            prevTwinNodes[prevTwinNodes.Count - 1] : n).GetList();
                     } else {
                         maxNode = GetMaxNode();
                         // Parents chain through the neighbours just tapped, so GetList can walk

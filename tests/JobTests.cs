@@ -50,15 +50,29 @@ public class JobTests
 	[Fact]
 	public void TappingASelectedNodeUndoesAndResetClearsTheScore()
 	{
-		using Play p = At(2);
-		p.Do("tap Node_01", "tap Node_01");
-		Assert.False(Node("Node_01").selected);
-		Assert.Equal(0, GameManager.control.score);
-		Assert.Equal(1, Record(2).undos);
-		p.Do("tap Node_01", "press RestartButton");
-		Assert.False(Node("Node_01").selected);
-		Assert.Equal("Moves Remaining: 2", Text("Text_MovesRemaining"));
-		Assert.Equal(1, Record(2).resets);
+		using (Play p = At(2))
+		{
+			p.Do("tap Node_01", "tap Node_01");
+			Assert.False(Node("Node_01").selected);
+			Assert.Equal(0, GameManager.control.score);
+			Assert.Equal(1, Record(2).undos);
+			p.Do("tap Node_01", "press RestartButton");
+			Assert.False(Node("Node_01").selected);
+			Assert.Equal("Moves Remaining: 2", Text("Text_MovesRemaining"));
+			Assert.Equal(1, Record(2).resets);
+		}
+		// Reset on a quantum pair's puzzle, after a win and after a fail, replays it and wins nothing.
+		using (Play p = At(110))
+		{
+			p.Solve(110);
+			p.Do("press RestartButton", "frames 20");
+			p.Do("tap Node_02", "tap Node_04", "tap Node_06", "tap Node_08", "tap Node_10", "tap Node_12", "tap Node_14", "tap Node_17");
+			p.Do("press RestartButton", "frames 20");
+			Assert.Equal(110, GameManager.control.currentPuzzle);
+			Assert.Equal(1, Record(110).puzzleWins);
+			Assert.Equal("Moves Remaining: 8", Text("Text_MovesRemaining"));
+			Assert.NotEqual(Node("Node_15").selected, Node("Node_16").selected);
+		}
 	}
 
 	[Fact]
@@ -207,6 +221,7 @@ public class JobTests
 		Assert.Equal(0, AudioListener.volume);
 		Assert.Contains("OpenURL: https://example.com/store/android", p.Do("press RateUs"));
 		Assert.Contains("OpenURL: https://example.com/social", p.Do("press Twitter"));
+		Assert.Contains("OpenURL: https://example.com/help", p.Do("press SolutionHelp"));
 		p.Do("press ClearData", "press LevelSelect", "frames 2");
 		Assert.Equal(0, PlayerData.control.maxCompleted);
 		Assert.Equal(1, AudioListener.volume);
@@ -235,13 +250,17 @@ public class JobTests
 	[Fact]
 	public void TheSolverFindsAMinimalCover()
 	{
-		using Play p = At(3);
-		string solve = p.Do("add Puzzle Solver", "call Puzzle Solve");
-		string[] nodes = solve.Trim().Substring("Solve = ".Length).Split(", ");
-		Assert.Equal(3, nodes.Length);
-		foreach (string node in nodes) p.Do("tap " + node);
-		p.Do("frames 10");
-		Assert.Equal(1, Record(3).puzzleWins);
+		// Puzzle 37's cover is found where a node is left out and its neighbours tapped instead.
+		foreach (int n in new[] { 3, 37 })
+		{
+			using Play p = At(n);
+			string solve = p.Do("add Puzzle Solver", "call Puzzle Solve");
+			string[] nodes = solve.Trim().Substring("Solve = ".Length).Split(", ");
+			Assert.Equal(3, nodes.Length);
+			foreach (string node in nodes) p.Do("tap " + node);
+			p.Do("frames 10");
+			Assert.Equal(1, Record(n).puzzleWins);
+		}
 	}
 
 	[Fact]
