@@ -65,8 +65,7 @@ public class JobTests
 		using (Play p = At(110))
 		{
 			p.Solve(110);
-			p.Do("press RestartButton", "frames 20");
-			p.Do("tap Node_02", "tap Node_04", "tap Node_06", "tap Node_08", "tap Node_10", "tap Node_12", "tap Node_14", "tap Node_17");
+			p.Do("press RestartButton", "frames 20", "tap Node_02", "tap Node_04", "tap Node_06", "tap Node_08", "tap Node_10", "tap Node_12", "tap Node_14", "tap Node_17");
 			p.Do("press RestartButton", "frames 20");
 			Assert.Equal(110, GameManager.control.currentPuzzle);
 			Assert.Equal(1, Record(110).puzzleWins);
