@@ -118,8 +118,10 @@ public class AchievementManager : MonoBehaviour
 					achObj[i].transform.anchoredPosition = achObj[i].targetPosition;
 					achObj[i].translate = false;
 					//Destroy object added by the list slide transition
-					if (!achObj[i].show && i == achObj.Count - 1){
+					if (!achObj[i].show){
 						Destroy (achObj[i].achGameObject);
+					}
+					if (!achObj[i].show && i == achObj.Count - 1){
 						achievementAnimator.SetBool("AchNotice", false);
 						if (i+1 == achObj.Count){
 							achObj.Clear();

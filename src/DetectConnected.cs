@@ -18,9 +18,8 @@ public class DetectConnected : MonoBehaviour {
 		Collider[] frontNodes = Physics.OverlapSphere(frontPoint, checkRange);
 		Collider[] backNodes = Physics.OverlapSphere(backPoint, checkRange);
 
-		// Exactly one collider at each end is expected. Note that a total of 2 could still be 2+0,
-		// and the indexing below assumes one on each side.
-		if (frontNodes.Length + backNodes.Length != 2) {
+		// Exactly one collider at each end is expected.
+		if (frontNodes.Length != 1 || backNodes.Length != 1) {
 			Debug.Log("WARNING!! - Edge: " + gameObject.name + " is not overlapping correctly, check it!");
 			return;
 		}

@@ -414,6 +414,7 @@ public class DialogManager : MonoBehaviour
 		public void DirectPost(bool newDialog, bool playerRead)
 		{
 			ObjectCreate(dialogBox);
+			oldMessage = false;
 			Text textPrefab = newMessage.GetComponentInChildren<Text>();
 			Image dialogPrefab = newMessage.GetComponentInChildren<Image>();
 			textPrefab.text = message;

@@ -549,9 +549,7 @@ public class GameManager : MonoBehaviour {
 	// Returns {puzzle in section, section in chapter, puzzle in chapter, chapter}
 	public int[] PuzzlePositions(int pOne){
 		int chapter = Mathf.CeilToInt(pOne/(float)puzzlePerChapter);
-		// Section count is taken by dividing by sectionsPerChapter, not puzzlesPerSeciton; the two
-		// agree only when they are equal.
-		int section = Mathf.CeilToInt(pOne/(float)sectionsPerChapter);
+		int section = Mathf.CeilToInt(pOne/(float)puzzlesPerSeciton);
 		int sectionInChapter = section - (chapter - 1) * sectionsPerChapter;
 		int puzzleInChapter = pOne - (chapter - 1) * puzzlePerChapter;
 		// With 6 per section and 6 sections, puzzle 40 gives chapter 2, section 1, puzzle in

@@ -339,9 +339,7 @@ public class Node : MonoBehaviour {
 		if (superNode) {
 			SetObjectMaterial(innerRing, greenMaterial, greenMaterial);
 			innerRing.GetComponent<MeshFilter>().mesh = superNodeMesh;
-			// Transform.localScale is a copied struct, so this Set call does not change the ring's
-			// scale.
-			innerRing.transform.localScale.Set(1,1, 0.25f);
+			innerRing.transform.localScale = new Vector3(1,1, 0.25f);
 		}
 		if (quantumLinkNode != -1) {
 			SetObjectMaterial(innerRing, purpleMaterial, purpleMaterial);
@@ -469,10 +467,10 @@ public class Node : MonoBehaviour {
 		scoreToggle = true;
 		directSelected = false;
 
-		// A quantum node is toggled once after reset. That goes through the direct-toggle path, so
-		// it can affect the score and undo.
+		// A quantum node is toggled once after reset, as by itself rather than by a player tap, so
+		// neither the score nor undo is touched.
 		if (quantumLinkNode != -1) {
-			ToggleActive();
+			ToggleActive(position);
 		}
 		NodeMeshSetup();
 		UpdateVisuals();

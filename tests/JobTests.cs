@@ -71,6 +71,9 @@ public class JobTests
 			Assert.Equal(1, Record(110).puzzleWins);
 			Assert.Equal("Moves Remaining: 8", Text("Text_MovesRemaining"));
 			Assert.NotEqual(Node("Node_15").selected, Node("Node_16").selected);
+			// The reset's own toggle of the pair is no tap, so the first tap on it is no undo.
+			p.Do("tap Node_15", "frames 15");
+			Assert.Equal(0, Record(110).undos);
 		}
 	}
 
@@ -282,8 +285,17 @@ public class JobTests
 	public void CenterCameraFitsTheCameraToTheNodes()
 	{
 		using Play p = At(2);
+		GameObject[] nodes = GameObject.FindGameObjectsWithTag("Node");
+		foreach (GameObject node in nodes) node.transform.position += new Vector3(-3, -3, 0);
 		Assert.Contains("camSizePerWidth", p.Do("add MainCamera CenterCamera", "frames 1"));
 		Assert.NotEqual(10, Camera.main.orthographicSize);
+		// A layout away from the origin is still framed whole.
+		foreach (GameObject node in nodes)
+		{
+			Vector3 screen = Camera.main.WorldToScreenPoint(node.transform.position);
+			Assert.InRange(screen.x, 0, Screen.width);
+			Assert.InRange(screen.y, 0, Screen.height);
+		}
 	}
 
 	[Fact]
