@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class AchButtFunctions : MonoBehaviour
 {
     public void LoadAchievementMenu(){
-        Application.LoadLevel(9);
+        Application.LoadLevel((int)GameManager.SceneNav.ACHIEVEMENT_MENU);
     }
 
     public void EnterCode(){

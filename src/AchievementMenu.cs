@@ -73,7 +73,7 @@ public class AchievementMenu : MonoBehaviour
     }
 
     public void MenuButtion(){
-        GameManager.control.LoadScene(12);
+        GameManager.control.LoadScene((int)GameManager.SceneNav.MAIN_MENU);
     }
 
     /// <summary>

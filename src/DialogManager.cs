@@ -224,7 +224,7 @@ public class DialogManager : MonoBehaviour
 		// Keeping the dialog on screen
 		bool quickDialogPost = (lastReactionPost == i);
 		// Only "Connections Missing!" gets the long timer.
-		bool useLongTimer = (i == 4);
+		bool useLongTimer = (i == (int)GameManager.DialogReaction.FAIL);
 		GraphicsSystemControl.control.uiManager.ReactionDialog(frontAdder + dialogSet[i].dialog[0].message, useLongTimer, quickDialogPost);
 		lastReactionPost = i;
 	}

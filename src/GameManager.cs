@@ -130,21 +130,21 @@ public class GameManager : MonoBehaviour {
 		int cLevel = Application.loadedLevel;
 		int lPuzzle = currentPuzzle;
 		//Check level boundaries
-		if (lPuzzle < 1 || lPuzzle > 216){
+		if (lPuzzle < 1 || lPuzzle > (int)Puzzles.PuzzleNavOne.LAST_CORE_PUZZLE){
 			lPuzzle = PlayerData.control.currentCompleted + 1;
 		}
 
 		// Scenes 0..7 are the launch menu and chapters, where back quits; 8..11 are menus
 		// returning to the main menu; from 12 it returns to a puzzle.
-		if (cLevel <= 7){
+		if (cLevel <= (int)SceneNav.CHAPTER_S){
 			//Quit App
 			Application.Quit();
-		} else if (cLevel < 12){
+		} else if (cLevel < (int)SceneNav.MAIN_MENU){
 			//Return to Main Menu	//Should be scene 12
 			LoadScene((int)SceneNav.MAIN_MENU);
 		} else {
-			if (lPuzzle > 216){
-				lPuzzle = 216;
+			if (lPuzzle > (int)Puzzles.PuzzleNavOne.LAST_CORE_PUZZLE){
+				lPuzzle = (int)Puzzles.PuzzleNavOne.LAST_CORE_PUZZLE;
 			}
 
 			//Return to last played puzzle
@@ -207,7 +207,7 @@ public class GameManager : MonoBehaviour {
 		PlayerData.control.pData[currentPuzzle-1].ZeroResetsUndos();
 
 		// Puzzles above 216 are bonus puzzles and skip the chapter intro and exit setup.
-		isBonusPuzzle = currentPuzzle > 216;
+		isBonusPuzzle = currentPuzzle > (int)Puzzles.PuzzleNavOne.LAST_CORE_PUZZLE;
 
 		if (!isBonusPuzzle){
 			PuzzleManager.control.graph.IntroPuzzle(); //Load Chapter Intro and current puzzle
@@ -223,7 +223,7 @@ public class GameManager : MonoBehaviour {
 		if (!PuzzleManager.control.graph.chapterIntro){
 			// Without a chapter intro the puzzle is unlocked immediately; with one, state 1 is set
 			// elsewhere.
-			SetGameState(1);
+			SetGameState((int)PuzzleState.PLAY);
 		}
 	}
 
@@ -262,7 +262,7 @@ public class GameManager : MonoBehaviour {
 
 		//Control Flow: If Game Over --> update game state, analytics signal, save progress, advance puzzle
 		if (isGameOver){
-			SetGameState(2);
+			SetGameState((int)PuzzleState.RESULT);
 			PuzzleManager.control.graph.Hacked();
 			CollectData();
 			PlayerData.control.PuzzleWin(currentPuzzle - 1, puzzleTimer);
@@ -395,7 +395,7 @@ public class GameManager : MonoBehaviour {
 	//Access from StartMenu and EndPuzzle - non-persistent method calls need to exist somewhere
 	public void RequestNextPuzzle(){
 		if (isBonusPuzzle){
-			Application.LoadLevel(10);
+			Application.LoadLevel((int)SceneNav.SECRET_MENU);
 		} else if (!PuzzleManager.control.graph.chapterExit){
 			//Update the current puzzle tag
 			LoadNextLevel();
@@ -405,10 +405,10 @@ public class GameManager : MonoBehaviour {
 	//Direct access from IrisCross animation event - trim the call stack
 	public void LoadNextLevel(){
 		//Load next scene
-		if (currentPuzzle > 216){  //prevent outofbounds index exception
+		if (currentPuzzle > (int)Puzzles.PuzzleNavOne.LAST_CORE_PUZZLE){  //prevent outofbounds index exception
             Destroy(BackgroundControl.control.gameObject);
             Destroy(GraphicsSystemControl.control.gameObject);
-            Application.LoadLevel(11);
+            Application.LoadLevel((int)SceneNav.CREDITS_MENU);
 		} else {
 			PuzzleManager.control.LoadPuzzle();
 		}
@@ -433,7 +433,7 @@ public class GameManager : MonoBehaviour {
 	public void SkipPuzzle(){
 		//Skip sequence call
 		if (isBonusPuzzle){
-			Application.LoadLevel(10);
+			Application.LoadLevel((int)SceneNav.SECRET_MENU);
 		} else {
 			//Tag this skip
 			PlayerData pData = PlayerData.control;
@@ -471,7 +471,7 @@ public class GameManager : MonoBehaviour {
 		if (isGameOver){
 			//Animate back into the puzzle
 			//Close out the puzzle summary
-			GraphicsSystemControl.control.specialFXController.DisplayPuzzle(1, true);
+			GraphicsSystemControl.control.specialFXController.DisplayPuzzle((int)PuzzleState.PLAY, true);
 			GraphicsSystemControl.control.specialFXController.RemoveWinMessage(false);
 			GraphicsSystemControl.control.uiManager.hudAnimator.SetBool("HUDTerminate", false);
 			nDifficultyResets = 0;

@@ -14,8 +14,8 @@ public class LaunchMenuControl : MonoBehaviour
 	{
 		// Puzzles are numbered from 1. After the last one, 216, scene 12 loads instead.
 		int loadPuzzle = PlayerData.control.maxCompleted+1;
-		if(loadPuzzle>216)
-			GameManager.control.LoadScene(12);
+		if(loadPuzzle>(int)Puzzles.PuzzleNavOne.LAST_CORE_PUZZLE)
+			GameManager.control.LoadScene((int)GameManager.SceneNav.MAIN_MENU);
 		else
 			GameManager.control.LoadPuzzle(loadPuzzle);
 	}

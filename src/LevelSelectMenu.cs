@@ -61,7 +61,7 @@ public class LevelSelectMenu : MonoBehaviour
 		}
 
 		// -1 for the mod - 1 for the first scene offset
-		if(GameManager.control.currentPuzzle>216)
+		if(GameManager.control.currentPuzzle>(int)Puzzles.PuzzleNavOne.LAST_CORE_PUZZLE)
 			currentChapter = (PlayerData.control.currentCompleted-1)/GameManager.control.puzzlePerChapter;
 		else
 			currentChapter = (GameManager.control.currentPuzzle-1)/GameManager.control.puzzlePerChapter;
@@ -158,12 +158,12 @@ public class LevelSelectMenu : MonoBehaviour
 
 	public void LoadAchievementMenu()
 	{
-		GameManager.control.LoadScene(9);
+		GameManager.control.LoadScene((int)GameManager.SceneNav.ACHIEVEMENT_MENU);
 	}
 
 	public void MenuButtion()
 	{
-		GameManager.control.LoadScene(12);
+		GameManager.control.LoadScene((int)GameManager.SceneNav.MAIN_MENU);
 	}
 
 	// Wrapper containing a new level button and its assosciated text object

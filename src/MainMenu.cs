@@ -40,7 +40,7 @@ public class MainMenu : MonoBehaviour
 
 	public void LevelSelect()
 	{
-		GameManager.control.LoadScene(8);
+		GameManager.control.LoadScene((int)GameManager.SceneNav.LEVEL_SELECT);
 	}
 
 	public void ToggleAudio()
@@ -51,7 +51,7 @@ public class MainMenu : MonoBehaviour
 
 	public void MenuButtion()
 	{
-		GameManager.control.LoadScene(12);
+		GameManager.control.LoadScene((int)GameManager.SceneNav.MAIN_MENU);
 	}
 
 	// Back one scene, scene specific
@@ -63,15 +63,15 @@ public class MainMenu : MonoBehaviour
 	// Achievement UI menu
 	public void AchievementMenu()
 	{
-		GameManager.control.LoadScene(9);
+		GameManager.control.LoadScene((int)GameManager.SceneNav.ACHIEVEMENT_MENU);
 	}
 
 	public void SolutionHelp()
 	{
 		// Outside the core puzzles, the puzzle that BackButton returns to
 		int lPuzzle = GameManager.control.currentPuzzle;
-		if (lPuzzle < 1 || lPuzzle > 216){
-			lPuzzle = (int)Mathf.Min(PlayerData.control.currentCompleted + 1, 216);
+		if (lPuzzle < 1 || lPuzzle > (int)Puzzles.PuzzleNavOne.LAST_CORE_PUZZLE){
+			lPuzzle = (int)Mathf.Min(PlayerData.control.currentCompleted + 1, (int)Puzzles.PuzzleNavOne.LAST_CORE_PUZZLE);
 		}
 		string puzzleName = Puzzles.PuzzleName(lPuzzle);
 		AnalyticsControl.control.PuzzleSolution(puzzleName);
@@ -96,7 +96,7 @@ public class MainMenu : MonoBehaviour
 
 	public void SecretLevels()
 	{
-		GameManager.control.LoadScene(10);
+		GameManager.control.LoadScene((int)GameManager.SceneNav.SECRET_MENU);
 	}
 
 	public void LevelUnlock()

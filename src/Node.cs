@@ -151,14 +151,14 @@ public class Node : MonoBehaviour {
 	/// (0.5 s). This lets chain reactions play out visibly.
 	/// </summary>
 	private void DelayedToggleActive (int nodeToggler) {
-		GraphicsSystemControl.control.uiManager.uiButtonFunctions.LockInterface(-2);
+		GraphicsSystemControl.control.uiManager.uiButtonFunctions.LockInterface((int)GameManager.Locking.ALL);
 		PuzzleManager.control.graph.pendingMoves++;
 		StartCoroutine(Delay(nodeToggler));
 	}
 
 	IEnumerator Delay (int nodeToggler) {
 		yield return new WaitForSeconds(specialNodeDelay);
-		GraphicsSystemControl.control.uiManager.uiButtonFunctions.LockInterface(-1);
+		GraphicsSystemControl.control.uiManager.uiButtonFunctions.LockInterface((int)GameManager.Locking.ANONE);
 		PuzzleManager.control.graph.pendingMoves--;
 		ToggleActive(nodeToggler);
 	}

@@ -24,7 +24,7 @@ public class PopUpMenu : MonoBehaviour
 		this.gameObject.SetActive(showMenu);
 
 		// Runs on both show and hide.
-		GraphicsSystemControl.control.uiManager.uiButtonFunctions.LockInterface(-1);
+		GraphicsSystemControl.control.uiManager.uiButtonFunctions.LockInterface((int)GameManager.Locking.ANONE);
 
 		if(!showMenu)
 			return;

@@ -41,7 +41,7 @@ public class SecretMenu : MonoBehaviour
         menuObject = GameObject.Find("MenuObjects");
         // Bonus puzzle numbers start right after this offset, so the first card loads puzzle 217;
         // the in-level menu button relies on numbers above 216 meaning a bonus puzzle.
-        int spsOffset = 217;
+        int spsOffset = (int)Puzzles.PuzzleNavOne.SECRET_PUZZLE_START;
         
         // Each entry pairs a puzzle number with the completed-achievement count that unlocks it;
         // list order is the layout order and the button index.
@@ -132,7 +132,7 @@ public class SecretMenu : MonoBehaviour
 
     public void MenuButtion()
     {
-        GameManager.control.LoadScene(12);
+        GameManager.control.LoadScene((int)GameManager.SceneNav.MAIN_MENU);
     }
     
     /// <summary>

@@ -88,7 +88,7 @@ public class SpecialFXController : MonoBehaviour
         {
 			//continue
 			GraphicsSystemControl.control.uiManager.hudAnimator.SetBool("isContinue", true);
-			GraphicsSystemControl.control.uiManager.SetDialogState(1, false);
+			GraphicsSystemControl.control.uiManager.SetDialogState((int)GameManager.DialogState.CLOSE, false);
 			BackgroundControl.control.environmentAnimation.SetTrigger("BackgroundContinue");
 		}
 	}
@@ -104,7 +104,7 @@ public class SpecialFXController : MonoBehaviour
 
 	public void HUDIntro()
     {
-		GraphicsSystemControl.control.uiManager.SetDialogState(2,true);
+		GraphicsSystemControl.control.uiManager.SetDialogState((int)GameManager.DialogState.OPEN,true);
     }
 
 	public void PlayPuzzle()
@@ -307,7 +307,7 @@ public class SpecialFXController : MonoBehaviour
 	public void NewStoryDialog()
     {
 		GraphicsSystemControl.control.uiManager.hudAnimator.SetTrigger("SingleDialog");
-		GraphicsSystemControl.control.uiManager.SetDialogState(2, true); //slide out
+		GraphicsSystemControl.control.uiManager.SetDialogState((int)GameManager.DialogState.OPEN, true); //slide out
 	}
 
 	public void UpdateUI(int coveredEdges, bool graphCovered, int movesLeft)

@@ -21,7 +21,7 @@ public class UIButtonFunctions : MonoBehaviour {
     float tapDeltaTolerance = 5f;
     float defaultYPositionTolderance = 100;
 
-    int lockingKey = -1;
+    int lockingKey = (int)GameManager.Locking.ANONE;
 
     void Start() {
         dialogScreen = GameObject.Find("HUD_Screen_Dialog").transform;
@@ -155,7 +155,7 @@ public class UIButtonFunctions : MonoBehaviour {
     {
         // Numbers above 216 are the bonus puzzles, so the player returns to the bonus menu rather
         // than the main menu.
-        if (GameManager.control.currentPuzzle > 216)
+        if (GameManager.control.currentPuzzle > (int)Puzzles.PuzzleNavOne.LAST_CORE_PUZZLE)
         {
             GameManager.control.LoadScene((int)GameManager.SceneNav.SECRET_MENU);
         } else

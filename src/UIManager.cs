@@ -166,8 +166,8 @@ public class UIManager : MonoBehaviour
             if (showMenu)
             {
                 popUpMenu.ShowHelpMenu(showMenu);
-                uiButtonFunctions.LockInterface(-2);
-                SetDialogState(1, true);//Slides the dialog to its mini position.
+                uiButtonFunctions.LockInterface((int)GameManager.Locking.ALL);
+                SetDialogState((int)GameManager.DialogState.CLOSE, true);//Slides the dialog to its mini position.
             }
         }
 
