@@ -106,15 +106,15 @@ public class AchievementManager : MonoBehaviour
 				continue;
 			}
 			if (achObj[i].translate){
-				Vector3 cPost = achObj[i].transform.anchoredPosition;
-				float tMidPointDist = Vector3.Magnitude(achObj[i].targetPosition - cPost);
+				Vector3 currentPosition = achObj[i].transform.anchoredPosition;
+				float currentDistance = Vector3.Magnitude(achObj[i].targetPosition - currentPosition);
 				// Beyond 0.1 units keep damping; inside it snap exactly to the target so
 				// translation ends.
-				if (tMidPointDist > 0.1f){
-					cPost = Vector3.SmoothDamp(achObj[i].transform.anchoredPosition, achObj[i].targetPosition, 
+				if (currentDistance > 0.1f){
+					currentPosition = Vector3.SmoothDamp(achObj[i].transform.anchoredPosition, achObj[i].targetPosition, 
 						ref achObj[i].currentVelocity, slerpTranslateTransitionTime);
-					achObj[i].transform.anchoredPosition = cPost;
-				} else if (tMidPointDist != 0.0f){
+					achObj[i].transform.anchoredPosition = currentPosition;
+				} else if (currentDistance != 0.0f){
 					achObj[i].transform.anchoredPosition = achObj[i].targetPosition;
 					achObj[i].translate = false;
 					//Destroy object added by the list slide transition

@@ -64,12 +64,12 @@ public class CenterPuzzle : MonoBehaviour {
 		/// call between 0.25x and 4x, so falling pieces move unevenly. For 1.5 that is between
 		/// 0.375 and 6.
 		/// </summary>
-		public float SlerpTransition (float sTTT) {
+		public float SlerpTransition (float smoothTime) {
 			if (show) {
-				return sTTT;
+				return smoothTime;
 			} else {
-				float min = sTTT * 4;
-				float max = sTTT * 0.25f;
+				float min = smoothTime * 4;
+				float max = smoothTime * 0.25f;
 				return Random.Range(min, max);
 			}
 		}

@@ -68,7 +68,7 @@ public class DialogManager : MonoBehaviour
 		// Load the chapter dialog
 		List <string> tempText = new List<string>();
 		List <int> tempPositions = new List<int>();
-		int tempChapter = 0;
+		int tempSection = 0;
 		int tempFocus = -1;
 		int tempFocusFlag = 0;
 		bool nextText = false;
@@ -94,13 +94,13 @@ public class DialogManager : MonoBehaviour
 				// state 1.
 				if(tempText.Count > 0)
 				{
-					SampleDialog(tempText,tempPositions,tempChapter*6 + 1 + sixChapterOffset ,tempFocusFlag,tempFocus);
+					SampleDialog(tempText,tempPositions,tempSection*6 + 1 + sixChapterOffset ,tempFocusFlag,tempFocus);
 					tempFocusFlag = 1;
 				}
 
 				// A failed parse gives 0. A header whose first character is a digit uses that
 				// digit as the focus point.
-				int.TryParse(line.Substring(9),out tempChapter);
+				int.TryParse(line.Substring(9),out tempSection);
 				if(!int.TryParse(line.Substring(0,1),out tempFocus))
 					tempFocus = -1;
 				tempText.Clear();
@@ -130,7 +130,7 @@ public class DialogManager : MonoBehaviour
 
 		// The last section gets state 3 and no +1, because BundleFinder subtracts one for state 3.
 		if(tempText.Count>0)
-			SampleDialog(tempText,tempPositions,tempChapter*6 + sixChapterOffset ,3,tempFocus);
+			SampleDialog(tempText,tempPositions,tempSection*6 + sixChapterOffset ,3,tempFocus);
 
 		PastDialog();
 	}

@@ -301,7 +301,7 @@ public class GameManager : MonoBehaviour {
 		for (int i = 0; i < PuzzleManager.control.graph.nodes.Count; i++){
 			// Step 2 treats any nonpositive minimum as unset, so the first node with a positive
 			// average becomes the baseline.
-			float childNode = PuzzleManager.control.graph.nodes[i].childAvgDegree;
+			float childAvgDegree = PuzzleManager.control.graph.nodes[i].childAvgDegree;
 			//1.) Remove all nodes with no edges
 			bool hasEdges = PuzzleManager.control.graph.nodes[i].currentDegree > 0;
 			//dangle node can ALWAYS be selected
@@ -311,14 +311,14 @@ public class GameManager : MonoBehaviour {
 				}
 
 				//2.) Set first valid node as minimum
-				if (minDegree <= 0.0f){ minDegree = childNode; }
+				if (minDegree <= 0.0f){ minDegree = childAvgDegree; }
 
 				//3.) Clear hint list when lower degrees are found
-				if (childNode == minDegree) {	//3.1) Grab all minimum degree hints
+				if (childAvgDegree == minDegree) {	//3.1) Grab all minimum degree hints
 					uncoveredNodes.Add(i);
-				} else if (childNode < minDegree && childNode > 0.0f){		//3.2) New minimum that isn't zero
+				} else if (childAvgDegree < minDegree && childAvgDegree > 0.0f){		//3.2) New minimum that isn't zero
 					uncoveredNodes.Clear();
-					minDegree = childNode;
+					minDegree = childAvgDegree;
 					uncoveredNodes.Add(i);
 				}
 			}

@@ -233,18 +233,18 @@ public class Node : MonoBehaviour {
 		// is skipped to avoid ping-pong, though yin/yang neighbours are not filtered that way.
 		if (superNode) {
 			for (int i = 0; i < adjNodes.Count; i++) {
-				int xx = adjNodes[i];
-				bool yinYangNode = PuzzleManager.control.graph.nodes[xx].YinYangNode();
+				int adjNode = adjNodes[i];
+				bool yinYangNode = PuzzleManager.control.graph.nodes[adjNode].YinYangNode();
 				if (yinYangNode) {
-					PuzzleManager.control.graph.nodes[xx].DelayedToggleActive(position);
+					PuzzleManager.control.graph.nodes[adjNode].DelayedToggleActive(position);
 				}
 			}
 			for (int i = 0; i < adjNodes.Count; i++) {
-				int xx = adjNodes[i];
-				bool sneakyNodeLink = (xx == nodeToggler);
-				bool yinYangNode = PuzzleManager.control.graph.nodes[xx].YinYangNode();
+				int adjNode = adjNodes[i];
+				bool sneakyNodeLink = (adjNode == nodeToggler);
+				bool yinYangNode = PuzzleManager.control.graph.nodes[adjNode].YinYangNode();
 				if (!sneakyNodeLink && !yinYangNode) {
-					PuzzleManager.control.graph.nodes[xx].DelayedToggleActive(position);
+					PuzzleManager.control.graph.nodes[adjNode].DelayedToggleActive(position);
 				}
 			}
 		}
@@ -371,12 +371,11 @@ public class Node : MonoBehaviour {
 		}
 	}
 
-	private void SetObjectMaterial (GameObject o, Material inactiveMaterial, Material activeMaterial) {
-		// The material for the selected state is the first argument, despite the parameter names.
+	private void SetObjectMaterial (GameObject o, Material selectedMaterial, Material notSelectedMaterial) {
 		if (selected) {
-			o.GetComponent<MeshRenderer>().material = inactiveMaterial;
+			o.GetComponent<MeshRenderer>().material = selectedMaterial;
 		} else {
-			o.GetComponent<MeshRenderer>().material = activeMaterial;
+			o.GetComponent<MeshRenderer>().material = notSelectedMaterial;
 		}
 	}
 
@@ -417,12 +416,12 @@ public class Node : MonoBehaviour {
 		dangleNode = false;
 
 		for (int i = 0; i < adjNodes.Count; i ++) {
-			int adjNode = PuzzleManager.control.graph.nodes[adjNodes[i]].CurrentDegree();
-			if (adjNode > 0) {
-				adjDegSum += adjNode;
+			int adjDegree = PuzzleManager.control.graph.nodes[adjNodes[i]].CurrentDegree();
+			if (adjDegree > 0) {
+				adjDegSum += adjDegree;
 				numUnselectedNodes ++;
 			}
-			if (adjNode == 1) {
+			if (adjDegree == 1) {
 				dangleNode = true;
 			}
 		}

@@ -59,10 +59,10 @@ public class SpecialFXController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// i selects the intro path (curtain animation) versus continuing from a previous puzzle; e
-	/// marks that finishing this puzzle leads to the exit sequence.
+	/// intro selects the intro path (curtain animation) versus continuing from a previous puzzle;
+	/// exit marks that finishing this puzzle leads to the exit sequence.
 	/// </summary>
-	public void InitFX(bool i, bool e)
+	public void InitFX(bool intro, bool exit)
 	{
 		GraphicsSystemControl.control.uiManager.hudAnimator.SetBool("HUDTerminate", false);
 		GraphicsSystemControl.control.uiManager.hudAnimator.SetBool("SectionEndPuzzle", GameManager.control.sectionExit);
@@ -71,8 +71,8 @@ public class SpecialFXController : MonoBehaviour
 		puzzleMotion = GameObject.Find("Puzzle").GetComponent<CenterPuzzle>();
 		ResetFX();
 
-		isIntro = i;
-		isExit = e;
+		isIntro = intro;
+		isExit = exit;
 		
 		puzzleMotion.ScaleCenterPuzzle();
 		GraphicsSystemControl.control.uiManager.InitUI(isIntro);
@@ -157,9 +157,9 @@ public class SpecialFXController : MonoBehaviour
 
 		// && binds tighter than ||, so this reads (section start and state 2) or (not section
 		// start and state 1).
-		bool puzzleFInished = GameManager.control.SectionStart() && winDisplayState == 2 || !GameManager.control.SectionStart() && winDisplayState == 1;
+		bool puzzleFinished = GameManager.control.SectionStart() && winDisplayState == 2 || !GameManager.control.SectionStart() && winDisplayState == 1;
 
-		if (puzzleFInished || skip)
+		if (puzzleFinished || skip)
 		{
 			PuzzleManager.control.RemoveOldPuzzle();
 		}

@@ -51,13 +51,13 @@ public class TutorialPuzzle {
 // Class which has a score to trigger on, and a list of event details (which eventDetail to use is based on solution)
 public class IndicatorEvent {
     public int score;
-    public List<EventDetails> eventDetials;
+    public List<EventDetails> eventDetails;
     public int eventCycle;
 
     //initialize the indicatorEvent with a score and a list of eventDetails (determined by solution)
     public IndicatorEvent(int s, List<EventDetails> eDetails) {
         score = s;
-        eventDetials = eDetails;
+        eventDetails = eDetails;
     }
 
     //each indicatorEvent can have multiple eventDetails, this allows for Indicator continuation if  
@@ -67,13 +67,13 @@ public class IndicatorEvent {
     public string IndicatorDisplay(TutorialText upperText, TutorialText lowerText, GameObject arrow) {
         
         // Clamps so that once every detail is used, the last one is shown again.
-        if(eventCycle >= eventDetials.Count){
-            eventCycle = eventDetials.Count-1; //removing last invalid eventCycle int
+        if(eventCycle >= eventDetails.Count){
+            eventCycle = eventDetails.Count-1; //removing last invalid eventCycle int
         }
 
         // On a failed puzzle, a detail whose winState is not the current game-over state shows a
         // reaction instead of a hint.
-        if (eventDetials[eventCycle].winState != GameManager.control.isGameOver &&
+        if (eventDetails[eventCycle].winState != GameManager.control.isGameOver &&
             GameManager.control.puzzleFail) { //no sense in indicating wins on lose
 
             //Show correct text (game end)
@@ -82,12 +82,12 @@ public class IndicatorEvent {
 
         }
         //update Text/Arrow
-        upperText.SetText(eventDetials[eventCycle].upperText);
-        lowerText.SetText(eventDetials[eventCycle].lowerText);
-        PuzzleManager.control.graph.LockAllBut(eventDetials[eventCycle].targetNode);
+        upperText.SetText(eventDetails[eventCycle].upperText);
+        lowerText.SetText(eventDetails[eventCycle].lowerText);
+        PuzzleManager.control.graph.LockAllBut(eventDetails[eventCycle].targetNode);
 
         //animate Arrow to targetNode (variable Returned)
-        string targetNodeString = eventDetials[eventCycle].targetNode;
+        string targetNodeString = eventDetails[eventCycle].targetNode;
 
         // Each showing moves to the next detail, so repeats of the same score step through the
         // list.
