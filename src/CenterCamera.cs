@@ -45,7 +45,7 @@ public class CenterCamera : MonoBehaviour {
 		// Half height needed vertically plus a margin; for the width the height-to-width ratio
 		// turns half width into orthographic size, scaled by the second child's x scale.
 		float camSizePerY = y_max - new_y + camMoveOffsetY;
-		float camSizePerX = (float)Screen.height/(float)Screen.width * (x_max - new_x + camMoveOffsetX) * 
+		float camSizePerX = (float)Screen.height/Screen.width * (x_max - new_x + camMoveOffsetX) * 
 				gameObject.transform.GetChild(1).localScale.x;
 
 		// The larger of the two so both axes fit.

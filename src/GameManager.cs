@@ -371,8 +371,7 @@ public class GameManager : MonoBehaviour {
 		}
 
 		//Speech Bubble Interface Lockout - check if puzzle is at start or complete
-		UIButtonFunctions uiB = GraphicsSystemControl.control.uiManager.uiButtonFunctions;
-		uiB.LockInterface(tutorialGroupIndex);
+		GraphicsSystemControl.control.uiManager.uiButtonFunctions.LockInterface(tutorialGroupIndex);
 
 		//Game Backend Sounds and Animations - displaying puzzle, setting background, hacking sequence
 		GraphicsSystemControl.control.specialFXController.DisplayPuzzle(state, isGameOver);
@@ -533,8 +532,7 @@ public class GameManager : MonoBehaviour {
 	public bool SectionStart() {
 		// True when currentPuzzle-1 is a multiple of the section size, e.g. 7 with 6 per section.
 		float quotient = (currentPuzzle - 1)/(float)puzzlesPerSeciton;
-		bool isChapterStart = ((int)quotient) == quotient;
-		return isChapterStart;
+		return ((int)quotient) == quotient;
 	}
 
 	// Returns the position of the current puzzle in the chapter, measured in sections

@@ -152,7 +152,7 @@ public class SpecialFXController : MonoBehaviour
 		puzzleMotion.ForceComplete();
 
 		//skipped the win message
-		RemoveWinMessage(true && !skip);
+		RemoveWinMessage(!skip);
 		winDisplayState++;
 
 		// && binds tighter than ||, so this reads (section start and state 2) or (not section

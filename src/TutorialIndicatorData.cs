@@ -20,7 +20,7 @@ public class TutorialIndicatorData
     {
         events = new List<IndicatorEvent>();
 
-        // Arguments appear to be target node name, top text and bottom text; an empty node name
+        // Arguments are the target node name, top text and bottom text; an empty node name
         // leaves the hint without a node target.
         EventDetails puzzleStart = new EventDetails("Node_012","Each node shows its number of hidden connections","Tap the node to reveal its connections");
 
