@@ -71,7 +71,7 @@ public class MainMenu : MonoBehaviour
 		// Outside the core puzzles, the puzzle that BackButton returns to
 		int lPuzzle = GameManager.control.currentPuzzle;
 		if (lPuzzle < 1 || lPuzzle > (int)Puzzles.PuzzleNavOne.LAST_CORE_PUZZLE){
-			lPuzzle = (int)Mathf.Min(PlayerData.control.currentCompleted + 1, (int)Puzzles.PuzzleNavOne.LAST_CORE_PUZZLE);
+			lPuzzle = Mathf.Min(PlayerData.control.currentCompleted + 1, (int)Puzzles.PuzzleNavOne.LAST_CORE_PUZZLE);
 		}
 		string puzzleName = Puzzles.PuzzleName(lPuzzle);
 		AnalyticsControl.control.PuzzleSolution(puzzleName);

@@ -75,7 +75,7 @@ public class PlayerData : MonoBehaviour {
 	//100 points a node, less 10 for each reset and undo, never under 10
 	public int GivePoints () {
 		PuzzleRecord record = pData[GameManager.control.currentPuzzle - 1];
-		int gained = (int)Mathf.Max(10, 100 * record.puzzleNodes - 10 * (record.resets + record.undos));
+		int gained = Mathf.Max(10, 100 * record.puzzleNodes - 10 * (record.resets + record.undos));
 		record.totalPoints += gained;
 		points += gained;
 		return gained;
